@@ -1,0 +1,51 @@
+using System.IO;
+using System.Security.AccessControl;
+
+namespace CydeZo.Utils
+{
+    class Filesystem
+    {
+        /// <summary>
+        /// Creates the directory, or opens it if it already exists, and adds a full-control rule
+        /// for the local Users group, so files made by one account can be changed by another.
+        /// </summary>
+        public static DirectoryInfo CreateDirectory(string DirectoryPath)
+        {
+            DirectoryInfo DirectoryInfo = Directory.CreateDirectory(DirectoryPath);
+            DirectorySecurity DirectorySecurity = DirectoryInfo.GetAccessControl();
+            DirectorySecurity.AddAccessRule(new FileSystemAccessRule("Users", FileSystemRights.FullControl, AccessControlType.Allow));
+            DirectoryInfo.SetAccessControl(DirectorySecurity);
+
+            return DirectoryInfo;
+        }
+
+        /// <summary>
+        /// Same Users full-control rule as for directories; the file must already exist.
+        /// </summary>
+        public static void SetFileAccessRules(string FilePath)
+        {
+            FileInfo FileInfo = new FileInfo(FilePath);
+            FileSecurity FileSecurity = FileInfo.GetAccessControl();
+            FileSecurity.AddAccessRule(new FileSystemAccessRule("Users", FileSystemRights.FullControl, AccessControlType.Allow));
+            FileInfo.SetAccessControl(FileSecurity);
+        }
+
+        /// <summary>
+        /// With no arguments, creates a new random-named folder under the system temp path; a
+        /// caller-given name is used as is.
+        /// </summary>
+        public static string CreateTemporaryFolder(string RootFolder = null, string RandomFileName = null)
+        {
+            if(RootFolder == null)
+            {
+                RootFolder = Path.GetTempPath();
+            }
+
+            string OutputFolderFullpath = Path.Combine(RootFolder, RandomFileName ?? Path.GetRandomFileName());
+
+            CreateDirectory(OutputFolderFullpath);
+
+            return OutputFolderFullpath;
+        }
+    }
+}
