@@ -129,7 +129,7 @@ namespace CydeZo
                 DateTime DateTimeNow = DateTime.Now; // získání aktuálního času
                 MainLogger.Log("Checking connections schedules. (now: " + DateTimeNow.ToString() + ")");
 
-                List<KeyValuePair<string, string>> ConnectionsList = ConnectionsStorage.GetList();
+                List<KeyValuePair<string, string>> ConnectionsList = new List<KeyValuePair<string, string>>(ConnectionsStorage.GetList());
                 for (int i = 0; i < ConnectionsList.Count; i++)
                 {
                     Model.Entities.Connection ConnectionCurrent = ConnectionsStorage.Get(ConnectionsList[i].Key);

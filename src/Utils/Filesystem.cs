@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Security.AccessControl;
 
@@ -12,9 +13,16 @@ namespace CydeZo.Utils
         public static DirectoryInfo CreateDirectory(string DirectoryPath)
         {
             DirectoryInfo DirectoryInfo = Directory.CreateDirectory(DirectoryPath);
-            DirectorySecurity DirectorySecurity = DirectoryInfo.GetAccessControl();
-            DirectorySecurity.AddAccessRule(new FileSystemAccessRule("Users", FileSystemRights.FullControl, AccessControlType.Allow));
-            DirectoryInfo.SetAccessControl(DirectorySecurity);
+            try
+            {
+                DirectorySecurity DirectorySecurity = DirectoryInfo.GetAccessControl();
+                DirectorySecurity.AddAccessRule(new FileSystemAccessRule("Users", FileSystemRights.FullControl, AccessControlType.Allow));
+                DirectoryInfo.SetAccessControl(DirectorySecurity);
+            }
+            catch (PlatformNotSupportedException)
+            {
+                // platforma nemá přístupová práva (ACL), složka zůstane bez pravidla pro Users
+            }
 
             return DirectoryInfo;
         }
@@ -25,9 +33,16 @@ namespace CydeZo.Utils
         public static void SetFileAccessRules(string FilePath)
         {
             FileInfo FileInfo = new FileInfo(FilePath);
-            FileSecurity FileSecurity = FileInfo.GetAccessControl();
-            FileSecurity.AddAccessRule(new FileSystemAccessRule("Users", FileSystemRights.FullControl, AccessControlType.Allow));
-            FileInfo.SetAccessControl(FileSecurity);
+            try
+            {
+                FileSecurity FileSecurity = FileInfo.GetAccessControl();
+                FileSecurity.AddAccessRule(new FileSystemAccessRule("Users", FileSystemRights.FullControl, AccessControlType.Allow));
+                FileInfo.SetAccessControl(FileSecurity);
+            }
+            catch (PlatformNotSupportedException)
+            {
+                // platforma nemá přístupová práva (ACL), soubor zůstane bez pravidla pro Users
+            }
         }
 
         /// <summary>

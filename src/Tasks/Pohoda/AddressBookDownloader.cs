@@ -1,9 +1,4 @@
 using System;
-using CydeZo.BusinessObjects;
-using CydeZo.BusinessObjects.Connector;
-using CydeZo.Helpers;
-using CydeZo.Logging;
-using CydeZo.Logging.LoggingItems;
 
 namespace CydeZo.Tasks.Pohoda {
     /// <summary>

@@ -162,7 +162,7 @@ namespace CydeZo.Tasks.Pohoda
 					postData.Add("exportOrdersLanguage", pohodaParamExportOrdersLanguage);
 				}
 
-				apiResponse = Utils.Http.Client.Post(apiUrl, postData, timeout: 1800);
+				apiResponse = Utils.Http.Client.Post(apiUrl, postData, Timeout: 1800);
 			}
 			catch (HttpException HttpExceptionLocal)
 			{
@@ -305,7 +305,7 @@ namespace CydeZo.Tasks.Pohoda
 						},
 						Summary,
 						Logger,
-						timeout: 1800
+						Timeout: 1800
 					);
 					Logger.Log("Succesfully executed Pohoda (ini: " + configFile.Replace(Program.DataDirectory, "") + ")");
 				}
@@ -448,7 +448,7 @@ namespace CydeZo.Tasks.Pohoda
 					},
 					Summary,
 					Logger,
-					timeout: timeoutValue
+					Timeout: timeoutValue
 				);
 
 				Logger.Log("Succesfully executed Pohoda (ini: " + configFile.Replace(Program.DataDirectory, "") + ")");
@@ -587,7 +587,7 @@ namespace CydeZo.Tasks.Pohoda
 					},
 					Summary,
 					Logger,
-					timeout: 7200
+					Timeout: 7200
 				);
 
 				Logger.Log("Succesfully executed Pohoda (ini: " + configFile.Replace(Program.DataDirectory, "") + ")");
@@ -671,7 +671,7 @@ namespace CydeZo.Tasks.Pohoda
 						{ "version", Program.Version },
 						{ "secret", Connection.ProjectApiKey },
 						{ "json", JsonConvert.SerializeObject(ordersData, Newtonsoft.Json.Formatting.Indented) }
-					}, timeout: 1800);
+					}, Timeout: 1800);
 				}
 				catch (HttpException HttpExceptionLocal)
 				{
