@@ -444,8 +444,9 @@ namespace CydeZo.Model
                     {
                         { "version", Program.Version }
                     };
-                    // ProjectName is placed into the host name. The timeout is 1800.
-                    HttpResponseMessage Response = Client.Post("https://" + Connection.ProjectName + ".admin.shopplatform.example/api/v2/pohoda/server", Data, null, 1800);
+                    // ProjectName is placed into the host name. The timeout is 1800. ApiUrlPrefix in
+                    // config.json can point the address at another machine.
+                    HttpResponseMessage Response = Client.Post(Program.Config.Get("ApiUrlPrefix", "https://") + Connection.ProjectName + ".admin.shopplatform.example/api/v2/pohoda/server", Data, null, 1800);
                     JObject ServerJson = JObject.Parse(Response.Content.ReadAsStringAsync().Result);
                     this.ConnectionServer[Connection.ProjectName] = (string)ServerJson["server"];
                 }

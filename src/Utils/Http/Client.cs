@@ -65,7 +65,7 @@ namespace CydeZo.Utils.Http
         {
             string ProjectName = Connection.ProjectName;
             string Server = Program.ConnectionsStorage.GetConnectionServer(Connection);
-            string Url = "https://" + ProjectName + ".admin." + Server + "/api/v2/pohoda/" + Uri;
+            string Url = Program.Config.Get("ApiUrlPrefix", "https://") + ProjectName + ".admin." + Server + "/api/v2/pohoda/" + Uri;
             return Url;
         }
     }
