@@ -46,7 +46,7 @@ namespace CydeZo.Tests
             Program.ConnectionsStorage = new ConnectionsStorage(Program.ConnectionsDirectory);
 
             string PohodaBin = Path.Combine(Root, "stubs", "Pohoda", "bin", Configuration, "net48");
-            CopyDirectory(Path.Combine(PohodaBin, "data"), Path.Combine(Directory, "pohoda", "data"));
+            CopyDirectory(Path.Combine(Root, "stubs", "Pohoda", "data"), Path.Combine(Directory, "pohoda", "data"));
             File.Copy(Path.Combine(PohodaBin, "Pohoda.exe"), Path.Combine(Directory, "pohoda", "Pohoda.exe"));
             Program.Config.Set("PohodaExePath", Path.Combine(Directory, "pohoda", "Pohoda.exe"));
 
