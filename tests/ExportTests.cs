@@ -1,11 +1,9 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using System.Xml.Linq;
 using CydeZo.Model.Entities;
 using CydeZo.Tasks.Pohoda;
-using CydeZo.Utils;
 using Xunit;
 
 namespace CydeZo.Tests
@@ -137,27 +135,10 @@ namespace CydeZo.Tests
         public void SecondExportOfTheSameConnectionIsRefusedWhileOneRuns()
         {
             using (TestEnvironment Environment = new TestEnvironment(false))
-            using (ManualResetEvent Running = new ManualResetEvent(false))
-            using (ManualResetEvent Finish = new ManualResetEvent(false))
             {
                 Connection Connection = Environment.NewConnection();
-                // holds the run lock that Export.Run takes, as a running export does
-                Thread RunningExport = new Thread(() =>
-                {
-                    using (Mutex Lock = MutexFactory.Create(true, "obrozo.connector.export." + Connection.Guid))
-                    {
-                        Running.Set();
-                        Finish.WaitOne();
-                        Lock.ReleaseMutex();
-                    }
-                });
-                RunningExport.Start();
-                Running.WaitOne();
-
-                Assert.Throws<ExportAlreadyRunningException>(() => RunExport(Connection));
-
-                Finish.Set();
-                RunningExport.Join();
+                TestEnvironment.WhileRunning(new[] { "obrozo.connector.export." + Connection.Guid },
+                    () => Assert.Throws<ExportAlreadyRunningException>(() => RunExport(Connection)));
             }
         }
     }

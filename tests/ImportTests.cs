@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using CydeZo.Model.Entities;
 using CydeZo.Tasks.Pohoda;
-using CydeZo.Utils;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -165,27 +163,10 @@ namespace CydeZo.Tests
         public void SecondImportOfTheSameConnectionIsRefusedWhileOneRuns()
         {
             using (TestEnvironment Environment = new TestEnvironment(false))
-            using (ManualResetEvent Running = new ManualResetEvent(false))
-            using (ManualResetEvent Finish = new ManualResetEvent(false))
             {
                 Connection Connection = Environment.NewConnection();
-                // holds the run lock that Import.Run takes, as a running import does
-                Thread RunningImport = new Thread(() =>
-                {
-                    using (Mutex Lock = MutexFactory.Create(true, "obrozo.connector.import." + Connection.Guid))
-                    {
-                        Running.Set();
-                        Finish.WaitOne();
-                        Lock.ReleaseMutex();
-                    }
-                });
-                RunningImport.Start();
-                Running.WaitOne();
-
-                Assert.Throws<ImportAlreadyRunningException>(() => RunImport(Connection));
-
-                Finish.Set();
-                RunningImport.Join();
+                TestEnvironment.WhileRunning(new[] { "obrozo.connector.import." + Connection.Guid },
+                    () => Assert.Throws<ImportAlreadyRunningException>(() => RunImport(Connection)));
             }
         }
     }

@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using CydeZo.Model;
 using CydeZo.Model.Entities;
 using CydeZo.Utils;
@@ -143,32 +142,15 @@ namespace CydeZo.Tests
         public void SchedulerSkipsAnExportOrImportThatIsAlreadyRunning()
         {
             using (TestEnvironment Environment = new TestEnvironment(false))
-            using (ManualResetEvent Running = new ManualResetEvent(false))
-            using (ManualResetEvent Finish = new ManualResetEvent(false))
             {
                 Connection Connection = Scheduled(Environment, true, null);
                 Connection.AutomaticImportActive = true;
                 Program.ConnectionsStorage.Update(Connection);
                 // named mutexes are not shared between processes under Mono, so the run locks are
-                // held here and the scheduler pass is run in this process
-                Thread RunningTasks = new Thread(() =>
-                {
-                    using (Mutex Export = MutexFactory.Create(true, "obrozo.connector.export." + Connection.Guid))
-                    using (Mutex Import = MutexFactory.Create(true, "obrozo.connector.import." + Connection.Guid))
-                    {
-                        Running.Set();
-                        Finish.WaitOne();
-                        Import.ReleaseMutex();
-                        Export.ReleaseMutex();
-                    }
-                });
-                RunningTasks.Start();
-                Running.WaitOne();
+                // held in this process and the scheduler pass is run here too
+                TestEnvironment.WhileRunning(new[] { "obrozo.connector.export." + Connection.Guid, "obrozo.connector.import." + Connection.Guid },
+                    () => typeof(Program).GetMethod("RunCMD", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { new[] { "/Scheduler" } }));
 
-                typeof(Program).GetMethod("RunCMD", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { new[] { "/Scheduler" } });
-
-                Finish.Set();
-                RunningTasks.Join();
                 string Log = File.ReadAllText(Directory.GetFiles(Program.MainLogDirectory, "main.*.log").Single());
                 Assert.Contains("Export already running manualy. Skipping automatic export.", Log);
                 Assert.Contains("Import already running manualy. Skipping automatic import.", Log);

@@ -99,6 +99,39 @@ namespace CydeZo.Tests
             return System.IO.Directory.Exists(RouteDirectory) ? System.IO.Directory.GetFiles(RouteDirectory).Select(Path.GetFileName).OrderBy(Name => Name).ToArray() : new string[0];
         }
 
+        /// <summary>
+        /// Runs the action while another thread holds the named run locks, as running tasks do.
+        /// </summary>
+        public static void WhileRunning(string[] LockNames, Action Action)
+        {
+            using (ManualResetEvent Running = new ManualResetEvent(false))
+            using (ManualResetEvent Finish = new ManualResetEvent(false))
+            {
+                Thread Holder = new Thread(() =>
+                {
+                    Mutex[] Locks = LockNames.Select(Name => MutexFactory.Create(true, Name)).ToArray();
+                    Running.Set();
+                    Finish.WaitOne();
+                    foreach (Mutex Lock in Locks)
+                    {
+                        Lock.ReleaseMutex();
+                        Lock.Dispose();
+                    }
+                });
+                Holder.Start();
+                Running.WaitOne();
+                try
+                {
+                    Action();
+                }
+                finally
+                {
+                    Finish.Set();
+                    Holder.Join();
+                }
+            }
+        }
+
         static void CopyDirectory(string Source, string Target)
         {
             System.IO.Directory.CreateDirectory(Target);
