@@ -16,10 +16,13 @@ var App = Builder.Build();
 string DataDirectory = Path.Combine(Builder.Environment.ContentRootPath, Builder.Configuration["data"] ?? "data");
 const string DateFormat = "yyyy-MM-ddTHH:mm:ss";
 
-string[] FindProject(string Name) => File.ReadAllLines(Path.Combine(DataDirectory, "projects.txt"))
+// řádky datového souboru rozdělené středníkem; prázdné řádky a řádky s # se přeskočí
+List<string[]> Rows(string FilePath) => (File.Exists(FilePath) ? File.ReadAllLines(FilePath) : new string[0])
     .Where(Line => Line.Trim().Length > 0 && !Line.StartsWith("#"))
     .Select(Line => Line.Split(';').Select(Field => Field.Trim()).ToArray())
-    .FirstOrDefault(Project => Project[0] == Name);
+    .ToList();
+
+string[] FindProject(string Name) => Rows(Path.Combine(DataDirectory, "projects.txt")).FirstOrDefault(Project => Project[0] == Name);
 
 App.MapPost("/{address}/api/v2/pohoda/{route}", async (string address, string route, HttpRequest Request) =>
 {
@@ -87,11 +90,7 @@ App.Run();
 // Sestaví importní dataPack z objednávek vytvořených po exportOrdersFrom, nebo s čísly z exportOrdersNumbers.
 IResult Orders(string[] Project, string ProjectDirectory, IFormCollection Form, HttpResponse Response)
 {
-    string OrdersFile = Path.Combine(ProjectDirectory, "orders.txt");
-    var Orders = (File.Exists(OrdersFile) ? File.ReadAllLines(OrdersFile) : new string[0])
-        .Where(Line => Line.Trim().Length > 0 && !Line.StartsWith("#"))
-        .Select(Line => Line.Split(';').Select(Field => Field.Trim()).ToArray())
-        .ToList();
+    var Orders = Rows(Path.Combine(ProjectDirectory, "orders.txt"));
     if (Form.ContainsKey("exportOrdersNumbers"))
     {
         string[] Numbers = Form["exportOrdersNumbers"].ToString().Split(';');

@@ -66,7 +66,7 @@ namespace PohodaStub
                         break;
                     case "listCategoryRequest":
                         Answer = new XElement(Lst + "listCategory", new XAttribute("version", "2.0"), new XAttribute("state", "ok"),
-                            new XElement(Lst + "categoryDetail", new XAttribute("version", "2.0"), CategoryTree("")));
+                            new XElement(Lst + "categoryDetail", new XAttribute("version", "2.0"), CategoryTree(Read("categories.txt"), "")));
                         break;
                     case "listAddressBookRequest":
                         Answer = new XElement(LAdb + "listAddressBook", new XAttribute("version", "2.0"), new XAttribute("state", "ok"),
@@ -102,7 +102,8 @@ namespace PohodaStub
             }
 
             // Velký seznam zásob se podle split.txt rozdělí do souborů response_1.xml, response_2.xml…
-            int Split = File.Exists(Path.Combine(CompanyDirectory, "split.txt")) ? int.Parse(File.ReadAllText(Path.Combine(CompanyDirectory, "split.txt")).Trim()) : 0;
+            string SplitFile = Path.Combine(CompanyDirectory, "split.txt");
+            int Split = File.Exists(SplitFile) ? int.Parse(File.ReadAllText(SplitFile).Trim()) : 0;
             if (StockItems != null && Split > 0 && StockItems.Count > Split)
             {
                 for (int Part = 0; Part * Split < StockItems.Count; Part++)
@@ -196,14 +197,17 @@ namespace PohodaStub
         /// <summary>
         /// categories.txt: id;nadřazené id (prázdné u kořene);název;obrázek
         /// </summary>
-        static IEnumerable<XElement> CategoryTree(string Parent)
+        static IEnumerable<XElement> CategoryTree(List<string[]> Categories, string Parent)
         {
-            return Read("categories.txt").Where(Category => Category[1] == Parent).Select(Category =>
-                new XElement(Ctg + "category",
+            return Categories.Where(Category => Category[1] == Parent).Select(Category =>
+            {
+                List<XElement> Children = CategoryTree(Categories, Category[0]).ToList();
+                return new XElement(Ctg + "category",
                     new XElement(Ctg + "id", Category[0]),
                     new XElement(Ctg + "name", Category[2]),
                     new XElement(Ctg + "picture", Category[3]),
-                    CategoryTree(Category[0]).Any() ? new XElement(Ctg + "subCategories", CategoryTree(Category[0])) : null));
+                    Children.Count > 0 ? new XElement(Ctg + "subCategories", Children) : null);
+            });
         }
 
         /// <summary>
