@@ -110,6 +110,39 @@ namespace CydeZo.Tests
         }
 
         [Fact]
+        public void OnlineHelpHandsTheAddressToTheBrowserLauncher()
+        {
+            using (TestEnvironment Environment = new TestEnvironment(false))
+            {
+                // a recording xdg-open first on PATH, as the desktop's opener
+                string Recorded = Path.Combine(Environment.Directory, "xdg-open.txt");
+                string Launcher = Path.Combine(Environment.Directory, "xdg-open");
+                File.WriteAllText(Launcher, "#!/bin/sh\necho \"$@\" > \"" + Recorded + ".tmp\" && mv \"" + Recorded + ".tmp\" \"" + Recorded + "\"\n");
+                System.Diagnostics.Process.Start("chmod", "+x \"" + Launcher + "\"").WaitForExit();
+                string SavedPath = System.Environment.GetEnvironmentVariable("PATH");
+                System.Environment.SetEnvironmentVariable("PATH", Environment.Directory + ":" + SavedPath);
+                try
+                {
+                    using (ConnectionSettingsWindow Window = new ConnectionSettingsWindow(Environment.NewConnection()))
+                    {
+                        Show(Window);
+                        LinkLabel Link = Find<LinkLabel>(Window, "OnlineHelpLinkLabel");
+                        typeof(LinkLabel).GetMethod("OnLinkClicked", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                            .Invoke(Link, new object[] { new LinkLabelLinkClickedEventArgs(Link.Links[0]) });
+                        for (int Attempt = 0; Attempt < 100 && !File.Exists(Recorded); Attempt++)
+                            System.Threading.Thread.Sleep(100);
+                        Assert.Equal("https://www.obrozo.com/cz/a/pohoda", File.ReadAllText(Recorded).Trim());
+                        Assert.True(Window.Visible);
+                    }
+                }
+                finally
+                {
+                    System.Environment.SetEnvironmentVariable("PATH", SavedPath);
+                }
+            }
+        }
+
+        [Fact]
         public void DetailWindowShowsStateAndLastRunsAndFollowsUpdates()
         {
             using (TestEnvironment Environment = new TestEnvironment(false))

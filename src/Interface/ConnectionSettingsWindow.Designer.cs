@@ -155,7 +155,16 @@ namespace CydeZo.Interface
 
         private void OnlineHelpLinkLabel_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            System.Diagnostics.Process.Start("https://www.obrozo.com/cz/a/pohoda");
+            string Url = "https://www.obrozo.com/cz/a/pohoda";
+            try
+            {
+                System.Diagnostics.Process.Start(Url);
+            }
+            catch (Win32Exception)
+            {
+                // Mono předá adresu prohlížeči jen přes xdg-open
+                System.Diagnostics.Process.Start("xdg-open", Url);
+            }
         }
 
         private void DebugLinkLabel_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
