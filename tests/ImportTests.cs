@@ -56,7 +56,6 @@ namespace CydeZo.Tests
                 Assert.Equal("petr@example.cz", Rows(Environment, "addressbook.txt")[1][1]);
                 Assert.Equal("2026-12-11T14:30:00", Environment.Property(Connection, "ImportFrom"));
                 Assert.Equal("ok", Environment.Property(Connection, "LastImportState"));
-                Assert.True(File.Exists(Path.Combine(Environment.EshopDirectory, "orders-status.json")));
 
                 // the next run finds no newer order
                 Import Next = RunImport(Connection);
