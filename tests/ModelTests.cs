@@ -37,9 +37,11 @@ namespace CydeZo.Tests
                 Program.ConnectionsStorage.OnCreate += (Sender, EventArgs, Connection) => Events.Add("create " + Connection.Guid);
                 Program.ConnectionsStorage.OnUpdate += (Sender, EventArgs, Connection) => Events.Add("update " + Connection.Name);
 
-                Connection Created = new Connection { Guid = "puvodni" };
+                Connection Created = new Connection { Guid = "puvodni", PohodaPassword = "první heslo" };
                 Program.ConnectionsStorage.Create(Created);
                 Assert.NotEqual("puvodni", Created.Guid);
+                Assert.Equal("první heslo", Created.PohodaPassword);
+                Assert.Equal("první heslo", Program.ConnectionsStorage.Get(Created.Guid).PohodaPassword);
                 Assert.Null(Environment.Property(Created, "ExportFrom"));
                 Assert.NotNull(Program.ConnectionsStorage.GetConnectionProperty(Created, "ImportFrom").ToDateTime());
                 foreach (string Folder in new[] { "Imports", "Exports", "Log", "Cache" })

@@ -181,9 +181,14 @@ namespace CydeZo.Model
             }
 
             // The connection file must exist before UpdateList, because Cleanup deletes listed
-            // directories only when they are missing from list.json.
+            // directories only when they are missing from list.json. The password is encrypted for
+            // the write as in Update, so Get can read it back.
+            string PlainTextPassword = Connection.PohodaPassword;
+            if (Connection.PohodaPassword.Length > 0)
+                Connection.PohodaPassword = Convert.ToBase64String(ProtectedData.Protect(System.Text.Encoding.UTF8.GetBytes(PlainTextPassword), null, DataProtectionScope.LocalMachine));
             File.WriteAllText(this.GetConnectionFilePath(Connection), JsonConvert.SerializeObject(Connection, Newtonsoft.Json.Formatting.Indented));
             Filesystem.SetFileAccessRules(GetConnectionFilePath(Connection));
+            Connection.PohodaPassword = PlainTextPassword;
             this.UpdateList(Connection, "Create");
 
             // Vlastnosti (nejsou definovany v pohledu)

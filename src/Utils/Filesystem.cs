@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Security.AccessControl;
+using System.Security.Principal;
 
 namespace CydeZo.Utils
 {
@@ -8,7 +9,8 @@ namespace CydeZo.Utils
     {
         /// <summary>
         /// Creates the directory, or opens it if it already exists, and adds a full-control rule
-        /// for the local Users group, so files made by one account can be changed by another.
+        /// for the local Users group (by its SID, whatever the system's language names it), so files
+        /// made by one account can be changed by another.
         /// </summary>
         public static DirectoryInfo CreateDirectory(string DirectoryPath)
         {
@@ -16,7 +18,7 @@ namespace CydeZo.Utils
             try
             {
                 DirectorySecurity DirectorySecurity = DirectoryInfo.GetAccessControl();
-                DirectorySecurity.AddAccessRule(new FileSystemAccessRule("Users", FileSystemRights.FullControl, AccessControlType.Allow));
+                DirectorySecurity.AddAccessRule(new FileSystemAccessRule(new SecurityIdentifier(WellKnownSidType.BuiltinUsersSid, null), FileSystemRights.FullControl, AccessControlType.Allow));
                 DirectoryInfo.SetAccessControl(DirectorySecurity);
             }
             catch (PlatformNotSupportedException)
@@ -36,7 +38,7 @@ namespace CydeZo.Utils
             try
             {
                 FileSecurity FileSecurity = FileInfo.GetAccessControl();
-                FileSecurity.AddAccessRule(new FileSystemAccessRule("Users", FileSystemRights.FullControl, AccessControlType.Allow));
+                FileSecurity.AddAccessRule(new FileSystemAccessRule(new SecurityIdentifier(WellKnownSidType.BuiltinUsersSid, null), FileSystemRights.FullControl, AccessControlType.Allow));
                 FileInfo.SetAccessControl(FileSecurity);
             }
             catch (PlatformNotSupportedException)

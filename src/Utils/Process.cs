@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.Linq;
+using System.Text.RegularExpressions;
 
 namespace CydeZo.Utils
 {
@@ -11,9 +12,9 @@ namespace CydeZo.Utils
             // setup Proccess
             System.Diagnostics.Process Proccess = new System.Diagnostics.Process();
             Proccess.StartInfo.FileName = Executable;
-            // Every parameter is quoted and inner quotes escaped; null becomes an empty quoted
-            // argument.
-            Proccess.StartInfo.Arguments = String.Join(" ", Params.Select(Value => "\"" + (Value ?? "").Replace("\"", "\\\"") + "\"").ToArray());
+            // Every parameter is quoted and inner quotes escaped; backslashes before a quote or at
+            // the end are doubled so they stay backslashes. Null becomes an empty quoted argument.
+            Proccess.StartInfo.Arguments = String.Join(" ", Params.Select(Value => "\"" + Regex.Replace(Regex.Replace(Value ?? "", "(\\\\*)\"", "$1$1\\\""), "(\\\\+)$", "$1$1") + "\"").ToArray());
             Proccess.StartInfo.CreateNoWindow = true;
             Proccess.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
             Proccess.StartInfo.UseShellExecute = false;

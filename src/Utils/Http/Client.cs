@@ -59,6 +59,11 @@ namespace CydeZo.Utils.Http
                 // http exception
                 throw new HttpException("Http.Client.Post: There was an error sending request.", e);
             }
+            finally
+            {
+                // disposing the form closes the uploaded files' streams
+                Form.Dispose();
+            }
         }
 
         public static string GetUrl(Model.Entities.Connection Connection, string Uri)
