@@ -168,7 +168,14 @@ namespace CydeZo.Tests
                     // as the settings window saves the same connection
                     Connection.Active = false;
                     Program.ConnectionsStorage.Update(Connection);
-                    Assert.Equal("Neaktivní", Find<Label>(Window, "ActiveLAbel").Text);
+                    Label ActiveLabel = Find<Label>(Window, "ActiveLAbel");
+                    Assert.Equal("Neaktivní", ActiveLabel.Text);
+
+                    // a closed window no longer follows the storage
+                    Window.Close();
+                    Connection.Active = true;
+                    Program.ConnectionsStorage.Update(Connection);
+                    Assert.Equal("Neaktivní", ActiveLabel.Text);
                 }
             }
         }

@@ -23,11 +23,13 @@ namespace CydeZo.Interface
         {
             NameLabel.Text = ActiveConnection.Name;
             // The handler ignores which connection was updated, so an update to any connection in
-            // storage refreshes this window.
-            Program.ConnectionsStorage.OnUpdate += delegate (object SenderIn, EventArgs EventArgsIn, Connection Connection)
+            // storage refreshes this window. It is removed when the window closes.
+            ConnectionsStorage.OnUpdateEventHandler UpdateHandler = delegate (object SenderIn, EventArgs EventArgsIn, Connection Connection)
             {
                 UpdateConnectionInfo();
             };
+            Program.ConnectionsStorage.OnUpdate += UpdateHandler;
+            FormClosed += (SenderIn, EventArgsIn) => Program.ConnectionsStorage.OnUpdate -= UpdateHandler;
         }
 
         private void ConnectionDetailWindow_Shown(object Sender, EventArgs EventArgs)
@@ -64,7 +66,7 @@ namespace CydeZo.Interface
             UpdateConnectionInfo();
 
             // Polling picks up runs made outside this window, such as automatic import and export,
-            // which raise no event here.
+            // which raise no event here. The timer stops when the window closes.
             Timer UpdateTimer = new Timer();
             UpdateTimer.Tick += (SenderIn, EventArgsIn) =>
             {
@@ -72,6 +74,7 @@ namespace CydeZo.Interface
             };
             UpdateTimer.Interval = 10000; // ten seconds
             UpdateTimer.Start();
+            FormClosed += (SenderIn, EventArgsIn) => UpdateTimer.Dispose();
             UpdateExportImportStatistics();
         }
 

@@ -208,6 +208,9 @@ namespace CydeZo.Interface
                 });
 
                 ProgressBarWindow.ShowDialog(this);
+                // zavřené modální okno se samo neuvolní
+                ProgressBarWindow.Dispose();
+                BackgroundWorker.Dispose();
             }
         }
 
