@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
@@ -35,6 +36,9 @@ namespace CydeZo.Tests
             using (TestEnvironment Environment = new TestEnvironment())
             {
                 Connection Connection = Environment.NewConnection();
+                // a backslash before the closing quote stays in the password
+                Connection.PohodaPassword = "heslo\\";
+                Program.ConnectionsStorage.Update(Connection);
                 DateTime Start = DateTime.Now.AddSeconds(-1);
 
                 Export Export = RunExport(Connection);
@@ -128,17 +132,29 @@ namespace CydeZo.Tests
                     Assert.Null(Environment.Property(Case.Item1, "ExportFrom"));
                 }
                 Assert.Empty(Environment.Stored("products"));
+
+                // the e-shop fails to store the product pictures
+                Connection FailingPictures = Environment.NewConnection();
+                File.WriteAllText(Path.Combine(Environment.EshopDirectory, "product-image"), "");
+                Assert.Contains("Konečný stav:  Chyba", RunExport(FailingPictures).Summary.ToString());
+                Assert.Null(Environment.Property(FailingPictures, "ExportFrom"));
             }
         }
 
         [Fact]
         public void SecondExportOfTheSameConnectionIsRefusedWhileOneRuns()
         {
-            using (TestEnvironment Environment = new TestEnvironment(false))
+            using (TestEnvironment Environment = new TestEnvironment())
             {
                 Connection Connection = Environment.NewConnection();
                 TestEnvironment.WhileRunning(new[] { "obrozo.connector.export." + Connection.Guid },
                     () => Assert.Throws<ExportAlreadyRunningException>(() => RunExport(Connection)));
+
+                // a run that failed on a worker thread leaves the next one free to start
+                File.Delete(Program.Config.Get("PohodaExePath"));
+                Exception Failed = TestEnvironment.WhileThreadLives(() => RunExport(Connection),
+                    () => Assert.Throws<Win32Exception>(() => RunExport(Connection)));
+                Assert.IsType<Win32Exception>(Failed);
             }
         }
     }

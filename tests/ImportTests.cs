@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using CydeZo.Model.Entities;
@@ -155,17 +156,25 @@ namespace CydeZo.Tests
                     Assert.Equal("error", Environment.Property(Case.Item1, "LastImportState"));
                     Assert.Equal("2026-12-01T00:00:00", Environment.Property(Case.Item1, "ImportFrom"));
                 }
+                // without the customers' address book ids no order goes to Pohoda
+                Assert.Empty(Rows(Environment, "orders.txt"));
             }
         }
 
         [Fact]
         public void SecondImportOfTheSameConnectionIsRefusedWhileOneRuns()
         {
-            using (TestEnvironment Environment = new TestEnvironment(false))
+            using (TestEnvironment Environment = new TestEnvironment())
             {
-                Connection Connection = Environment.NewConnection();
+                Connection Connection = ImportingFrom(Environment, new DateTime(2026, 12, 1));
                 TestEnvironment.WhileRunning(new[] { "obrozo.connector.import." + Connection.Guid },
                     () => Assert.Throws<ImportAlreadyRunningException>(() => RunImport(Connection)));
+
+                // a run that failed on a worker thread leaves the next one free to start
+                File.Delete(Program.Config.Get("PohodaExePath"));
+                Exception Failed = TestEnvironment.WhileThreadLives(() => RunImport(Connection),
+                    () => Assert.Throws<Win32Exception>(() => RunImport(Connection)));
+                Assert.IsType<Win32Exception>(Failed);
             }
         }
     }

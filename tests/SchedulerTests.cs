@@ -179,6 +179,16 @@ namespace CydeZo.Tests
                 Assert.False(File.Exists(OldLog));
                 Assert.False(File.Exists(Dump));
                 Assert.True(File.Exists(Log));
+
+                // a line that could not be written (its folder was removed) does not stop the next
+                System.IO.Directory.Delete(Directory, true);
+                Exception Failed = TestEnvironment.WhileThreadLives(() => Logger.Log("ztracený řádek"), () =>
+                {
+                    System.IO.Directory.CreateDirectory(Directory);
+                    Assert.True(System.Threading.Tasks.Task.Run(() => Logger.Log("další řádek")).Wait(10000));
+                });
+                Assert.IsType<DirectoryNotFoundException>(Failed);
+                Assert.Contains("další řádek", File.ReadAllText(System.IO.Directory.GetFiles(Directory).Single()));
             }
         }
     }

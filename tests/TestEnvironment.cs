@@ -104,32 +104,54 @@ namespace CydeZo.Tests
         /// </summary>
         public static void WhileRunning(string[] LockNames, Action Action)
         {
-            using (ManualResetEvent Running = new ManualResetEvent(false))
-            using (ManualResetEvent Finish = new ManualResetEvent(false))
+            Mutex[] Locks = null;
+            WhileThreadLives(() => Locks = LockNames.Select(Name => MutexFactory.Create(true, Name)).ToArray(), Action, () =>
             {
-                Thread Holder = new Thread(() =>
+                foreach (Mutex Lock in Locks)
                 {
-                    Mutex[] Locks = LockNames.Select(Name => MutexFactory.Create(true, Name)).ToArray();
-                    Running.Set();
-                    Finish.WaitOne();
-                    foreach (Mutex Lock in Locks)
+                    Lock.ReleaseMutex();
+                    Lock.Dispose();
+                }
+            });
+        }
+
+        /// <summary>
+        /// Runs Work on another thread that stays alive, as the window's worker threads do, while
+        /// the action runs here; Finish runs on that thread before it ends. Returns what Work threw.
+        /// </summary>
+        public static Exception WhileThreadLives(Action Work, Action Action, Action Finish = null)
+        {
+            Exception Error = null;
+            using (ManualResetEvent Done = new ManualResetEvent(false))
+            using (ManualResetEvent End = new ManualResetEvent(false))
+            {
+                Thread Worker = new Thread(() =>
+                {
+                    try
                     {
-                        Lock.ReleaseMutex();
-                        Lock.Dispose();
+                        Work();
                     }
+                    catch (Exception E)
+                    {
+                        Error = E;
+                    }
+                    Done.Set();
+                    End.WaitOne();
+                    Finish?.Invoke();
                 });
-                Holder.Start();
-                Running.WaitOne();
+                Worker.Start();
+                Done.WaitOne();
                 try
                 {
                     Action();
                 }
                 finally
                 {
-                    Finish.Set();
-                    Holder.Join();
+                    End.Set();
+                    Worker.Join();
                 }
             }
+            return Error;
         }
 
         static void CopyDirectory(string Source, string Target)

@@ -37,24 +37,30 @@ namespace CydeZo.Utils
             // GUI and scheduler writes don't collide on the same file.
             using (System.Threading.Mutex Mutex = MutexFactory.Create(false, "obrozo.connector.log")){
                 Mutex.WaitOne();
-
-                string LogFilename = Path.Combine(LogDirectory, String.Format("{0}.{1}.log", this.Name, DateTime.Now.ToString("dd-MM-yyyy")));
-
-                // pokud soubor s logem neexistuje, vytvoří se nový
-                if (!File.Exists(LogFilename))
+                try
                 {
-                    // Created separately so the Users access rule is applied before the first
-                    // append.
-                    File.Create(LogFilename).Close();
-                    Filesystem.SetFileAccessRules(LogFilename);
+                    string LogFilename = Path.Combine(LogDirectory, String.Format("{0}.{1}.log", this.Name, DateTime.Now.ToString("dd-MM-yyyy")));
+
+                    // pokud soubor s logem neexistuje, vytvoří se nový
+                    if (!File.Exists(LogFilename))
+                    {
+                        // Created separately so the Users access rule is applied before the first
+                        // append.
+                        File.Create(LogFilename).Close();
+                        Filesystem.SetFileAccessRules(LogFilename);
+                    }
+
+                    // přidej řádek
+                    using (StreamWriter Writer = File.AppendText(LogFilename))
+                    {
+                        Writer.WriteLine("[{0}] {1} {2}", DateTime.Now, Prefix, Message);
+                    }
                 }
-
-                // přidej řádek
-                StreamWriter Writer = File.AppendText(LogFilename);
-                Writer.WriteLine("[{0}] {1} {2}", DateTime.Now, Prefix, Message);
-                Writer.Close();
-
-                Mutex.ReleaseMutex();
+                finally
+                {
+                    // uvolní se i po chybě zápisu, jinak by další zápisy čekaly navždy
+                    Mutex.ReleaseMutex();
+                }
             };
         }
 

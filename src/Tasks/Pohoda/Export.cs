@@ -45,106 +45,111 @@ namespace CydeZo.Tasks.Pohoda
                 // while this run holds the lock.
                 if (Lock.WaitOne(0, false))
                 {
-                    /*
-                     * Real time export
-                     */
-                    DateTime RealTimeNow = DateTime.Now;
+                    try
+                    {
+                        /*
+                         * Real time export
+                         */
+                        DateTime RealTimeNow = DateTime.Now;
                     
-                    /*
-                     * Id
-                     */
-                    string Id = Path.GetRandomFileName();
+                        /*
+                         * Id
+                         */
+                        string Id = Path.GetRandomFileName();
 
-                    /*
-                     * Pracovní adresář
-                     */
-                    string WorkingDirectory = Filesystem.CreateTemporaryFolder(
-                        Path.Combine(Program.ConnectionsStorage.GetConnectionDirectory(Connection), "Exports"),
-                        Id
-                    );
+                        /*
+                         * Pracovní adresář
+                         */
+                        string WorkingDirectory = Filesystem.CreateTemporaryFolder(
+                            Path.Combine(Program.ConnectionsStorage.GetConnectionDirectory(Connection), "Exports"),
+                            Id
+                        );
 
-                    // When ExportFrom has no date, the products filter gets no lastChanges element
-                    // and all stock is requested.
-                    ConnectionProperty ExportFrom = Program.ConnectionsStorage.GetConnectionProperty(Connection, "ExportFrom");
+                        // When ExportFrom has no date, the products filter gets no lastChanges element
+                        // and all stock is requested.
+                        ConnectionProperty ExportFrom = Program.ConnectionsStorage.GetConnectionProperty(Connection, "ExportFrom");
 
-                    // State starts as "ok". Any failing step sets it to "error" and returns early
-                    // from that step. Nothing sets it back to "ok", so one failure marks the whole
-                    // run.
-                    State = "ok";
+                        // State starts as "ok". Any failing step sets it to "error" and returns early
+                        // from that step. Nothing sets it back to "ok", so one failure marks the whole
+                        // run.
+                        State = "ok";
 
-                    Summary = new Summary();
-                    // The log context joins the program run Guid and this export Id, so entries
-                    // from different runs can be told apart.
-                    Logger = new Logger("export", Path.Combine(Program.ConnectionsStorage.GetConnectionDirectory(Connection), "Log"), 7, Program.RunGuid + "/" + Id);
+                        Summary = new Summary();
+                        // The log context joins the program run Guid and this export Id, so entries
+                        // from different runs can be told apart.
+                        Logger = new Logger("export", Path.Combine(Program.ConnectionsStorage.GetConnectionDirectory(Connection), "Log"), 7, Program.RunGuid + "/" + Id);
 
-                    Logger.Log("Start: Export data (from: " + (ExportFrom.ToDateTime().HasValue ? ExportFrom.ToDateTime().Value.ToString() : "null -> all") + ")");
+                        Logger.Log("Start: Export data (from: " + (ExportFrom.ToDateTime().HasValue ? ExportFrom.ToDateTime().Value.ToString() : "null -> all") + ")");
 
-                    /*
-                     * Summary
-                     */
-                    Summary.WriteLine("=======================================");
-                    Summary.WriteLine("ID běhu:       " + Id);
-                    Summary.WriteLine("Začátek:       " + RealTimeNow.ToString());
-                    Summary.WriteLine("Exportovat:    " + (ExportFrom.ToDateTime().HasValue ? "od " + ExportFrom.ToDateTime().Value.ToString() : "všechno"));
-                    Summary.WriteLine("=======================================");
+                        /*
+                         * Summary
+                         */
+                        Summary.WriteLine("=======================================");
+                        Summary.WriteLine("ID běhu:       " + Id);
+                        Summary.WriteLine("Začátek:       " + RealTimeNow.ToString());
+                        Summary.WriteLine("Exportovat:    " + (ExportFrom.ToDateTime().HasValue ? "od " + ExportFrom.ToDateTime().Value.ToString() : "všechno"));
+                        Summary.WriteLine("=======================================");
 
-                    /*
-                     * Export
-                     */
-                    if (ProjectNameExists())
-                    {
-                        // Categories are exported even when the products step has failed. Each
-                        // step reports its own failure through State.
-                        ExportProducts(WorkingDirectory, ExportFrom.ToDateTime());
-                        ExportCategories(WorkingDirectory);
+                        /*
+                         * Export
+                         */
+                        if (ProjectNameExists())
+                        {
+                            // Categories are exported even when the products step has failed. Each
+                            // step reports its own failure through State.
+                            ExportProducts(WorkingDirectory, ExportFrom.ToDateTime());
+                            ExportCategories(WorkingDirectory);
+                        }
+
+                        // The end time is stored as LastExportAt and shown in the summary. It is not
+                        // used to move ExportFrom.
+                        DateTime RealTimeNowNew = DateTime.Now;
+                        TimeSpan TimeDiff = RealTimeNowNew - RealTimeNow;
+
+                        /*
+                         * Poslední export do session
+                         */
+                        Program.ConnectionsStorage.SetConnectionProperty(Connection, "LastExportAt", new ConnectionProperty().SetValue(RealTimeNowNew));
+                        Program.ConnectionsStorage.SetConnectionProperty(Connection, "LastExportId", new ConnectionProperty().SetValue(Id));
+                        // LastExportAt, LastExportId and LastExportState are written even after a
+                        // failed run, so the last attempt can always be seen.
+                        Program.ConnectionsStorage.SetConnectionProperty(Connection, "LastExportState", new ConnectionProperty().SetValue(State));
+
+                        /*
+                         * Posun začátku exportu
+                         */
+                        if (State != "error")
+                        {
+                            // ExportFrom moves forward only when no step failed. After an error, the
+                            // next run asks again for the same window of changes, so nothing is lost.
+                            Program.ConnectionsStorage.SetConnectionProperty(Connection, "ExportFrom", ExportFrom.SetValue(RealTimeNow));
+                        }
+
+                        Summary.WriteLine("");
+                        Summary.WriteLine("=======================================");
+                        Summary.WriteLine("Konec:         " + RealTimeNowNew.ToString());
+                        // Whole minutes plus the seconds part. For example, 125 s of run time gives
+                        // "2m 5s".
+                        Summary.WriteLine("Doba běhu:     " + (int)TimeDiff.TotalMinutes + "m " + TimeDiff.Seconds + "s");
+                        Summary.WriteLine("Konečný stav:  " + (State == "ok" ? "OK" : "Chyba"));
+                        Summary.WriteLine("=======================================");
+
+                        string SummaryFile = Path.Combine(WorkingDirectory, "summary.txt");
+
+                        // The summary is written into the working directory next to the export files,
+                        // after all steps have added their lines.
+                        Summary.WriteToFile(SummaryFile);
+
+                        Filesystem.SetFileAccessRules(SummaryFile);
+
+                        Logger.Log("End: Export data");
                     }
-
-                    // The end time is stored as LastExportAt and shown in the summary. It is not
-                    // used to move ExportFrom.
-                    DateTime RealTimeNowNew = DateTime.Now;
-                    TimeSpan TimeDiff = RealTimeNowNew - RealTimeNow;
-
-                    /*
-                     * Poslední export do session
-                     */
-                    Program.ConnectionsStorage.SetConnectionProperty(Connection, "LastExportAt", new ConnectionProperty().SetValue(RealTimeNowNew));
-                    Program.ConnectionsStorage.SetConnectionProperty(Connection, "LastExportId", new ConnectionProperty().SetValue(Id));
-                    // LastExportAt, LastExportId and LastExportState are written even after a
-                    // failed run, so the last attempt can always be seen.
-                    Program.ConnectionsStorage.SetConnectionProperty(Connection, "LastExportState", new ConnectionProperty().SetValue(State));
-
-                    /*
-                     * Posun začátku exportu
-                     */
-                    if (State != "error")
+                    finally
                     {
-                        // ExportFrom moves forward only when no step failed. After an error, the
-                        // next run asks again for the same window of changes, so nothing is lost.
-                        Program.ConnectionsStorage.SetConnectionProperty(Connection, "ExportFrom", ExportFrom.SetValue(RealTimeNow));
+                        // The mutex is released however the run ends, also when a step throws,
+                        // so the next run of this connection is not refused as already running.
+                        Lock.ReleaseMutex();
                     }
-
-                    Summary.WriteLine("");
-                    Summary.WriteLine("=======================================");
-                    Summary.WriteLine("Konec:         " + RealTimeNowNew.ToString());
-                    // Whole minutes plus the seconds part. For example, 125 s of run time gives
-                    // "2m 5s".
-                    Summary.WriteLine("Doba běhu:     " + (int)TimeDiff.TotalMinutes + "m " + TimeDiff.Seconds + "s");
-                    Summary.WriteLine("Konečný stav:  " + (State == "ok" ? "OK" : "Chyba"));
-                    Summary.WriteLine("=======================================");
-
-                    string SummaryFile = Path.Combine(WorkingDirectory, "summary.txt");
-
-                    // The summary is written into the working directory next to the export files,
-                    // after all steps have added their lines.
-                    Summary.WriteToFile(SummaryFile);
-
-                    Filesystem.SetFileAccessRules(SummaryFile);
-
-                    Logger.Log("End: Export data");
-
-                    // The mutex is released only on this path. If a step throws an exception that
-                    // is not caught here, the lock is freed only when the using block disposes it.
-                    Lock.ReleaseMutex();
                 }
                 else
                 {
@@ -927,10 +932,13 @@ namespace CydeZo.Tasks.Pohoda
 
                         return true;
                     }
-                    catch (HttpException)
+                    catch (HttpException E)
                     {
-                        // A failed file upload is not logged, does not change State and is not
-                        // counted.
+                        // A failed file upload is logged and not counted. It marks the run as
+                        // failed, so ExportFrom is not moved and the file is sent again next time.
+                        Logger.Log("Error occured during uploading file [" + UploadNameLocal + "] in [" + CacheKey + "]. Exception logged.");
+                        Logger.Log(E);
+                        State = "error";
                         return false;
                     }
                 }

@@ -47,63 +47,70 @@ namespace CydeZo.Tasks.Pohoda
 			{
 				if (runMutex.WaitOne(0, false))
 				{
-					DateTime importStartDate = DateTime.Now;
-					// The random name serves as the run id in the log and summary and as the name
-					// of this run's own working folder. Files from different runs never collide.
-					string importID = Path.GetRandomFileName();
-					string workingDirectory = Utils.Filesystem.CreateTemporaryFolder(Path.Combine(Program.ConnectionsStorage.GetConnectionDirectory(Connection), "Imports"), importID);
-					ConnectionProperty ConnectionPropertyImportFrom = Program.ConnectionsStorage.GetConnectionProperty(Connection, "ImportFrom");
-
-					State = "ok";
-					AddressBookCacheFilePath = Path.Combine(Program.ConnectionsStorage.GetConnectionDirectory(Connection), "Cache", "addressBookList.json");
-
-                    Summary = new Utils.Summary();
-					// Logs go to the connection's Log folder, tagged with the program run and this
-					// import's id.
-					Logger = new Utils.Logger("import", Path.Combine(Program.ConnectionsStorage.GetConnectionDirectory(Connection), "Log"), 7, Program.RunGuid + "/" + importID);
-					Logger.Log("Start: Import data (from: " + (OrdersNumbers.Length == 0 ? ConnectionPropertyImportFrom.ToDateTime().Value.ToString() : "selected") + ")");
-					Summary.WriteLine("=======================================");
-					Summary.WriteLine("ID běhu:       " + importID);
-					Summary.WriteLine("Začátek:       " + importStartDate.ToString());
-					if (OrdersNumbers.Length == 0)
+					try
 					{
-						Summary.WriteLine("Importovat:    od " + ConnectionPropertyImportFrom.ToDateTime().Value.ToString());
-					} else
-					{
-						Summary.WriteLine("Importovat:    vybrané");
-					}
-					Summary.WriteLine("=======================================");
+						DateTime importStartDate = DateTime.Now;
+						// The random name serves as the run id in the log and summary and as the name
+						// of this run's own working folder. Files from different runs never collide.
+						string importID = Path.GetRandomFileName();
+						string workingDirectory = Utils.Filesystem.CreateTemporaryFolder(Path.Combine(Program.ConnectionsStorage.GetConnectionDirectory(Connection), "Imports"), importID);
+						ConnectionProperty ConnectionPropertyImportFrom = Program.ConnectionsStorage.GetConnectionProperty(Connection, "ImportFrom");
 
-					if (ProjectNameExists())
-					{
-						ImportOrders(workingDirectory, ConnectionPropertyImportFrom);
-					}
+						State = "ok";
+						AddressBookCacheFilePath = Path.Combine(Program.ConnectionsStorage.GetConnectionDirectory(Connection), "Cache", "addressBookList.json");
+
+	                    Summary = new Utils.Summary();
+						// Logs go to the connection's Log folder, tagged with the program run and this
+						// import's id.
+						Logger = new Utils.Logger("import", Path.Combine(Program.ConnectionsStorage.GetConnectionDirectory(Connection), "Log"), 7, Program.RunGuid + "/" + importID);
+						Logger.Log("Start: Import data (from: " + (OrdersNumbers.Length == 0 ? ConnectionPropertyImportFrom.ToDateTime().Value.ToString() : "selected") + ")");
+						Summary.WriteLine("=======================================");
+						Summary.WriteLine("ID běhu:       " + importID);
+						Summary.WriteLine("Začátek:       " + importStartDate.ToString());
+						if (OrdersNumbers.Length == 0)
+						{
+							Summary.WriteLine("Importovat:    od " + ConnectionPropertyImportFrom.ToDateTime().Value.ToString());
+						} else
+						{
+							Summary.WriteLine("Importovat:    vybrané");
+						}
+						Summary.WriteLine("=======================================");
+
+						if (ProjectNameExists())
+						{
+							ImportOrders(workingDirectory, ConnectionPropertyImportFrom);
+						}
 					
-					DateTime importEndDate = DateTime.Now;
-					TimeSpan importDuration = importEndDate - importStartDate;
-					Program.ConnectionsStorage.SetConnectionProperty(Connection, "LastImportAt", new ConnectionProperty().SetValue(importEndDate));
-					Program.ConnectionsStorage.SetConnectionProperty(Connection, "LastImportId", new ConnectionProperty().SetValue(importID));
-					Program.ConnectionsStorage.SetConnectionProperty(Connection, "LastImportState", new ConnectionProperty().SetValue(State));
-					// Selected-number imports never move the date window. A failed run keeps the
-					// old start, so its orders are requested again next time.
-					if (State != "error" && OrdersNumbers.Length == 0)
-					{
-						Program.ConnectionsStorage.SetConnectionProperty(Connection, "ImportFrom", ConnectionPropertyImportFrom);
+						DateTime importEndDate = DateTime.Now;
+						TimeSpan importDuration = importEndDate - importStartDate;
+						Program.ConnectionsStorage.SetConnectionProperty(Connection, "LastImportAt", new ConnectionProperty().SetValue(importEndDate));
+						Program.ConnectionsStorage.SetConnectionProperty(Connection, "LastImportId", new ConnectionProperty().SetValue(importID));
+						Program.ConnectionsStorage.SetConnectionProperty(Connection, "LastImportState", new ConnectionProperty().SetValue(State));
+						// Selected-number imports never move the date window. A failed run keeps the
+						// old start, so its orders are requested again next time.
+						if (State != "error" && OrdersNumbers.Length == 0)
+						{
+							Program.ConnectionsStorage.SetConnectionProperty(Connection, "ImportFrom", ConnectionPropertyImportFrom);
+						}
+						Summary.WriteLine("");
+						Summary.WriteLine("=======================================");
+						Summary.WriteLine("Konec:         " + importEndDate.ToString());
+						Summary.WriteLine("Doba běhu:     " + (int)importDuration.TotalMinutes + "m " + importDuration.Seconds + "s");
+	                    Summary.WriteLine("Konečný stav:  " + (State == "ok" ? "OK" : "Chyba"));
+						Summary.WriteLine("=======================================");
+
+						string summaryFile = Path.Combine(workingDirectory, "summary.txt");
+						Summary.WriteToFile(summaryFile);
+						Filesystem.SetFileAccessRules(summaryFile);
+
+						Logger.Log("End: Import data");
 					}
-					Summary.WriteLine("");
-					Summary.WriteLine("=======================================");
-					Summary.WriteLine("Konec:         " + importEndDate.ToString());
-					Summary.WriteLine("Doba běhu:     " + importDuration.Minutes + "m " + importDuration.Seconds + "s");
-                    Summary.WriteLine("Konečný stav:  " + (State == "ok" ? "OK" : "Chyba"));
-					Summary.WriteLine("=======================================");
-
-					string summaryFile = Path.Combine(workingDirectory, "summary.txt");
-					Summary.WriteToFile(summaryFile);
-					Filesystem.SetFileAccessRules(summaryFile);
-
-					Logger.Log("End: Import data");
-
-					runMutex.ReleaseMutex();
+					finally
+					{
+						// The mutex is released however the run ends, also when a step throws, so the next
+						// import of this connection is not refused as already running.
+						runMutex.ReleaseMutex();
+					}
 				} else
 				{
 					throw new ImportAlreadyRunningException();
@@ -353,6 +360,7 @@ namespace CydeZo.Tasks.Pohoda
 		/// <summary>
 		/// Looks an email up in the cached address book first. Only on a miss does it ask Pohoda
 		/// for changes, at most once per run, then looks again. It throws
+		/// AddressBookInvalidStateException if Pohoda's address book can't be read, and
 		/// AddressBookItemNotFoundException if the email is still unknown. Keys compare exactly, so
 		/// case and spacing must match Pohoda's email field.
 		/// </summary>
@@ -373,8 +381,9 @@ namespace CydeZo.Tasks.Pohoda
 		private void UpdateAddressBookList(string WorkingDirectory)
 		{
 			// Later misses in the same run do not start Pohoda again, so a run with many unknown
-			// emails costs one address book export. The flag is set only after a successful
-			// export, so a failed export is retried on the next miss.
+			// emails costs one address book export. A failed export throws
+			// AddressBookInvalidStateException, which ends the import before the orders go to
+			// Pohoda without their customers' ids.
 			if (AddressBookListUpdated) return;
 
 			Logger.Log("Updating addressbook list.");
@@ -457,7 +466,7 @@ namespace CydeZo.Tasks.Pohoda
 			{
 				Logger.Log("Error executing Pohoda (message: " + PohodaException.Message + ")");
 				State = "error";
-				return;
+				throw new AddressBookInvalidStateException(PohodaException.Message, PohodaException);
 			}
 
 			try
@@ -469,7 +478,7 @@ namespace CydeZo.Tasks.Pohoda
 			{
 				Logger.Log("Error verifying Pohoda output (message: " + PohodaVerificationException.Message + ")");
 				State = "error";
-				return;
+				throw new AddressBookInvalidStateException(PohodaVerificationException.Message, PohodaVerificationException);
 			}
 
 			using (XmlReader OutputXml = XmlReader.Create(outputFile))
