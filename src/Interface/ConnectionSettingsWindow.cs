@@ -193,7 +193,7 @@ namespace CydeZo.Interface
                     }
                     else
                     {
-                        Program.MainLogger.Log($"Unhandled error occured during debug package generation. Exception logged.");
+                        Program.MainLogger.Log("Unhandled error occured during debug package generation. Exception logged.");
                         Program.MainLogger.Log(EventArgs.Error);
 
                         MessageBox.Show("Balíček s ladícími informacemi se nepodařilo vygenerovat.", "Ladící informace", MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -216,7 +216,7 @@ namespace CydeZo.Interface
 
         private void SaveButton_Click(object sender, EventArgs e)
         {
-            Program.MainLogger.Log($"Saving new configuration. List of changes: (name: " + ActiveConnection.Name + " guid: " + ActiveConnection.Guid + ")");
+            Program.MainLogger.Log("Saving new configuration. List of changes: (name: " + ActiveConnection.Name + " guid: " + ActiveConnection.Guid + ")");
 
             string ValidationErrorFormatString = "{0} je povinné pole.";
             string ValidationErrorHeader = "Validace";

@@ -99,11 +99,11 @@ namespace CydeZo.Model.Entities
                 string[] Params = this.PohodaParams.Split(';');
                 foreach (string Param in Params)
                 {
-                    string[] Key = Param.Split('=');
-                    if (Key.Length < 2)
+                    string[] ParamParts = Param.Split('=');
+                    if (ParamParts.Length < 2)
                         continue;
-                    string ParamName = (string)Key[0];
-                    string ParamValue = (string)Key[1];
+                    string ParamName = ParamParts[0];
+                    string ParamValue = ParamParts[1];
                     if (ParamName == RequestedParamName)
                         return ParamValue;
                 }

@@ -421,7 +421,7 @@ namespace CydeZo.Tasks.Pohoda
 				inputFile,
 				new string[]
 				{
-					"<?xml version=\"1.0\" encoding=\"" + "utf-8" + "\"?>",
+					"<?xml version=\"1.0\" encoding=\"utf-8\"?>",
 					"<dat:dataPack id=\"ObroZo\" ico=\"" + Connection.PohodaVatNumber + "\" application=\"ObroZo\" version=\"2.0\" note=\"Products\" xmlns:dat=\"http://www.stormware.cz/schema/version_2/data.xsd\""
 						+ " xmlns:lAdb=\"http://www.stormware.cz/schema/version_2/list_addBook.xsd\" xmlns:ftr=\"http://www.stormware.cz/schema/version_2/filter.xsd\""
 						+ " xmlns:typ=\"http://www.stormware.cz/schema/version_2/type.xsd\">",
@@ -570,7 +570,7 @@ namespace CydeZo.Tasks.Pohoda
 				inputFile,
 				new string[]
 				{
-					"<?xml version=\"1.0\" encoding=\"" + "utf-8" + "\"?>",
+					"<?xml version=\"1.0\" encoding=\"utf-8\"?>",
 					"<dat:dataPack id=\"ObroZo\" ico=\"" + Connection.PohodaVatNumber + "\" application=\"ObroZo\" version=\"2.0\" note=\"Products\" xmlns:dat=\"http://www.stormware.cz/schema/version_2/data.xsd\""
 						+ " xmlns:ftr=\"http://www.stormware.cz/schema/version_2/filter.xsd\" xmlns:lst=\"http://www.stormware.cz/schema/version_2/list.xsd\""
 						+ " xmlns:typ=\"http://www.stormware.cz/schema/version_2/type.xsd\">",
@@ -655,7 +655,7 @@ namespace CydeZo.Tasks.Pohoda
 							};
 							// Only cancelled orders carry a cancellationDate key. The value is
 							// Pohoda's text as read.
-							if (OrderIsCanceled) OrderData.Add("cancellationDate", OrderCancellationDate.ToString());
+							if (OrderIsCanceled) OrderData.Add("cancellationDate", OrderCancellationDate);
 
 							// An order listed twice keeps the last entry read.
 							if (ordersData.ContainsKey(OrderNumberOrder))
